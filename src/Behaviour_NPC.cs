@@ -288,7 +288,7 @@ public class Behaviour_NPC : MonoBehaviour
         {
             stun_stopWatch = Time.time;
         }
-        GetComponent<Behaviour_Enemy>().RespondToWound( pos_attacker );
+        GetComponent<Behaviour_NPC>().RespondToWound( pos_attacker );
         yield return new WaitForSeconds(4f);
     }
 

@@ -18,12 +18,9 @@ namespace UnityEngine
         // Copies the object, its children and every component; references into the copy's hierarchy point at the copy.
         public static T Instantiate<T>(T original) where T : Object
         {
-            var source = original as GameObject ?? (original as Component).gameObject;
+            var source = original as GameObject;
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-            var copy = CopyTree(source, null, map);
-            copy.name = source.name + "(Clone)";
-            copy.transform.position = source.transform.position;
-            copy.transform.rotation = source.transform.rotation;
+            CopyTree(source, null, map).name = source.name + "(Clone)";
             foreach (var pair in map)
                 if (pair.Key is Component from && !(from is Transform))
                     for (var t = from.GetType(); t != typeof(Component); t = t.BaseType)

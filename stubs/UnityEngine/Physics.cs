@@ -53,7 +53,7 @@ namespace UnityEngine
 
         internal static IEnumerable<Collider> Colliders()
         {
-            foreach (var go in Host.objects.ToArray())
+            foreach (var go in Host.objects)
                 foreach (var c in go.components)
                     if (c is Collider col && col.live) yield return col;
         }

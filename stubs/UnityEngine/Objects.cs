@@ -29,7 +29,7 @@ namespace UnityEngine
                             if (f.IsInitOnly) continue;
                             var v = f.GetValue(from);
                             if (v != null && map.TryGetValue(v, out var mapped)) v = mapped;
-                            else if (v is Material m) v = new Material { name = m.name, color = m.color };
+                            else if (v is Material m) v = new Material { color = m.color };
                             f.SetValue(pair.Value, v);
                         }
             return (T)map[original];

@@ -38,7 +38,7 @@ namespace UnityEngine
         static readonly List<(Collider, Vector3, Vector3)> boxes = new List<(Collider, Vector3, Vector3)>();
         static int boxesVersion = -1;
 
-        static List<(Collider, Vector3, Vector3)> Boxes()
+        internal static List<(Collider, Vector3, Vector3)> Boxes()
         {
             if (boxesVersion == Host.version) return boxes;
             boxes.Clear();

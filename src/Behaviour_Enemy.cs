@@ -107,6 +107,8 @@ public class Behaviour_Enemy : MonoBehaviour{
       // this to that switch.
       if (player.GetComponent<Behaviour_Player>().extreme_mode_game){ 
         if ((extreme_mode == false) && (alive == false)){
+          // The pending Die would raise it a second time when its wait ends.
+          this.StopAllCoroutines();
           this.Resurrect();
         }
         extreme_mode = true;

@@ -99,6 +99,7 @@ public class Behaviour_NPC : MonoBehaviour
         {
             if (!alive)
             {
+                StopAllCoroutines();
                 Resurrect();
             }
             extreme_mode = true;

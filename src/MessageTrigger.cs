@@ -16,6 +16,7 @@ public class MessageTrigger : MonoBehaviour{
     }
 
     public void DisplayMessage(string text0, float dur0){
+        this.text0 = text0;
         myGUI.GetComponent<myGUI>().DisplayMessage(text0);
         StartCoroutine(EndMessage(dur0));
     }

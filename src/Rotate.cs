@@ -116,10 +116,12 @@ public class Rotate : MonoBehaviour{
     }
 
     public void inner_Rotate(){
-        float mouseX0 = Input.GetAxis("Mouse X");
-        float mouseY0 = Input.GetAxis("Mouse Y");
+        // The sensitivity shown on screen (1 + mouseSensAdj) scales the mouse; the default, 4, turns at rotate_speed0.
+        float sens0 = (1 + mouseSensAdj) / 4f;
+        float mouseX0 = Input.GetAxis("Mouse X") * sens0;
+        float mouseY0 = Input.GetAxis("Mouse Y") * sens0;
 
-        float mouseX_use = Input.GetAxis("Mouse X");
+        float mouseX_use = Input.GetAxis("Mouse X") * sens0;
 
         
         if(camera_mode == 0){

@@ -4,6 +4,7 @@ public class Trigger_Door_1 : MonoBehaviour{
     [SerializeField] public GameObject door1;
 
     [SerializeField] public AudioClip snd_clip_trigger;
+    private bool fired;
     // Start is called before the first frame update
     void Start()
     {
@@ -18,9 +19,10 @@ public class Trigger_Door_1 : MonoBehaviour{
     private void OnTriggerEnter(Collider other)
     {
         Debug.Log(this.gameObject + " " + other);
-        if(other.name != "Player" && other.name != "Knight"){
+        if(fired || (other.name != "Player" && other.name != "Knight")){
             return;
         }
+        fired = true;
         door1.GetComponent<Behaviour_Door>().OpenDoor();
         
         Vector3 temp = this.transform.localScale;

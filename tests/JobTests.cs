@@ -425,6 +425,8 @@ public class JobTests
         npc.transform.position = At(-30, 30);
         Seconds(9);
         Assert.True(Vector3.Distance(npc.transform.position, At(-30, 30)) > 1);
+        Seconds(11); // the wait of its death ends without a second rise
+        Assert.Equal(10, npc.respawnTime);
     }
 
     [Fact]
@@ -461,6 +463,9 @@ public class JobTests
         Hold("l");
         Host.Step();
         Assert.Contains("Sensitivity: 1/6", Host.labels[0]);
+        Host.Hold(1, 0); // a quarter of the default level's turn
+        Seconds(0.5f);
+        Assert.Equal(112.5f, Yaw(a.player), 0.01f);
 
         Hold("m");
         Host.Step();
@@ -522,6 +527,8 @@ public class JobTests
         a.player.GetComponent<MessageTrigger>().DisplayMessage("For a while", 1);
         Host.Step();
         Assert.Equal("For a while", Host.labels[1]);
+        Seconds(1);
+        Assert.Single(Host.labels);
     }
 
     [Fact]
@@ -559,8 +566,14 @@ public class JobTests
         Assert.InRange(Yaw(a.door), 309, 315);
         Seconds(1);
         Assert.Equal(270, Yaw(a.door), 1.6f);
-        door.OpenDoor();
+        Hold("w"); // off the plate and on again
+        Seconds(0.25f);
+        Hold("s");
+        Seconds(0.75f);
+        Hold();
         Seconds(1);
+        Assert.Equal(0.02f, a.plate.transform.localScale.y, 0.0001f);
+        Assert.Single(Host.sounds, "plate click");
         Assert.Equal(270, Yaw(a.door), 1.6f);
         Assert.Single(Host.sounds, "door creak");
     }
@@ -679,6 +692,8 @@ public class JobTests
         Host.Step(2);
         Assert.True(Player(a).extreme_mode_game);
         Assert.True(smallRat.alive);
+        Seconds(19.5f); // the wait of its first death ends without a second rise
+        Assert.Equal(15, smallRat.respawnTime);
     }
 
     [Fact]

@@ -116,6 +116,7 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public void StartCoroutine(IEnumerator routine) => Host.Run(new Host.Routine { owner = this, body = routine });
+        public void StopAllCoroutines() => Host.Stop(this);
     }
 
     public class WaitForSeconds

@@ -190,8 +190,7 @@ public class Behaviour_Enemy : MonoBehaviour{
         this.turnSpeedScan *= -1 + 2*Random.Range(0, 2);
         this.random_direction_change_stopWatch = Time.time;
       }
-      float value = this.turnSpeedScan * Time.deltaTime;
-      this.transform.Rotate(0.0f,value,0.0f, Space.Self);
+      this.transform.Rotate(0.0f, this.turnSpeedScan * Time.deltaTime, 0.0f, Space.Self);
 
       Vector3 moveVector = new Vector3(0,0,0);
       moveVector.z = this.moveSpeed * Time.deltaTime;
@@ -334,10 +333,9 @@ public class Behaviour_Enemy : MonoBehaviour{
   }
 
   public void rotateTowardsHor(Vector3 pos) {
-      Vector3 target = pos;
       // Flattening y keeps the turn to yaw only.
-      target.y = this.transform.position.y;
-      this.transform.LookAt(target);
+      pos.y = this.transform.position.y;
+      this.transform.LookAt(pos);
   }
 
   public virtual void anim_playerSeen() {

@@ -41,7 +41,6 @@ public class Behaviour_Enemy_Cultist : Behaviour_Enemy {
               // One unit ahead, then moved a further half unit.
               this._poison_arr[i].transform.position = this.transform.TransformPoint(Vector3.forward);
             
-              spawnVector = new Vector3(0,0,0);
               spawnVector.z += 0.5f; 
               spawnVector = this.transform.TransformDirection(spawnVector);
               this._poison_arr[i].transform.Translate(spawnVector);

@@ -47,9 +47,8 @@ public class Behaviour_Enemy_SnakeCultist : Behaviour_Enemy {
               this._poison_arr[i] =  Object.Instantiate(this.prefab_Poison);
               this._poison_arr[i].transform.position = this.transform.TransformPoint(Vector3.forward*2);
             
-              spawnVector = new Vector3(0,0,0);
               // i / (n - 1) needs nGlobs of at least 2; with 5 the x offsets are -2, -1, 0, 1, 2.
-              spawnVector.x = -2 + 4*(((float)i) / ((float) this.nGlobs-1)); // (-2, 2) for first, center, last globules
+              spawnVector.x = -2 + 4*(i / ((float) this.nGlobs-1)); // (-2, 2) for first, center, last globules
               spawnVector.z += 0.5f; // move forward 0.5 proper units at their natural rotation
               spawnVector = this.transform.TransformDirection(spawnVector);
               this._poison_arr[i].transform.Translate(spawnVector);
@@ -58,8 +57,7 @@ public class Behaviour_Enemy_SnakeCultist : Behaviour_Enemy {
               this._poison_arr[i].transform.rotation = this.transform.rotation;
 
               // With 5 globs: -45, -22.5, 0, 22.5, 45 degrees.
-              float value = -45 + 90*(float)i / ((float) this.nGlobs - 1); // (-45 - 45)
-              spawnVector.y = value;
+              spawnVector.y = -45 + 90*(float)i / (this.nGlobs - 1); // (-45 - 45)
               spawnVector = this.transform.TransformDirection(spawnVector);
               this._poison_arr[i].transform.Rotate(spawnVector);
             }

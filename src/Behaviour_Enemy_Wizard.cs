@@ -35,9 +35,8 @@ public class Behaviour_Enemy_Wizard : Behaviour_Enemy {
               this._poison_arr[i] =  Object.Instantiate(this.prefab_MagicMissile);
               this._poison_arr[i].transform.position = this.transform.TransformPoint(Vector3.forward);
             
-              spawnVector = new Vector3(0,0,0);
               // With 5 missiles the x offsets are -8, -4, 0, 4, 8.
-              spawnVector.x = -8 + 16*(((float)i) / ((float) this.nGlobs-1)); // (-8, 8) for first, center, last missiles
+              spawnVector.x = -8 + 16*(i / ((float) this.nGlobs-1)); // (-8, 8) for first, center, last missiles
               spawnVector.z += 0.5f; // move forward 0.5 proper units at their natural rotation
               spawnVector = this.transform.TransformDirection(spawnVector);
               this._poison_arr[i].transform.Translate(spawnVector);

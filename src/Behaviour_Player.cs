@@ -89,9 +89,6 @@ public class Behaviour_Player : MonoBehaviour
         float hor_axis = Input.GetAxis("Horizontal");
         _hor_speed = speed0_side * hor_axis;
 
-        float a0 = Mathf.Abs( prevInputHorizontal );
-        float a = Mathf.Abs( hor_axis );
-
         move_vector.x += _hor_speed * Time.deltaTime;
 
         prevInputHorizontal = hor_axis;

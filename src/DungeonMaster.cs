@@ -88,8 +88,7 @@ public class DungeonMaster : MonoBehaviour
                     index_enemy += 1;
                 } else
                 {
-                    bool c = check_alive(itype, index_enemy);
-                    if (c)
+                    if (check_alive(itype, index_enemy))
                     {
                         nleft += 1;
                     }

@@ -121,8 +121,6 @@ public class Rotate : MonoBehaviour{
         float mouseX0 = Input.GetAxis("Mouse X") * sens0;
         float mouseY0 = Input.GetAxis("Mouse Y") * sens0;
 
-        float mouseX_use = Input.GetAxis("Mouse X") * sens0;
-
         
         if(camera_mode == 0){
             player0.transform.Rotate(
@@ -179,7 +177,7 @@ public class Rotate : MonoBehaviour{
         else if(camera_mode == 2){
             player0.transform.Rotate(
                 0,
-                mouseX_use * rotate_speed0 * Time.deltaTime,
+                mouseX0 * rotate_speed0 * Time.deltaTime,
                 0);
 
             Vector3 offset = Vector3.zero;

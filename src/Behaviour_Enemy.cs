@@ -285,19 +285,19 @@ public class Behaviour_Enemy : MonoBehaviour{
 
 
   public GameObject makeBloodPool(float size0) {
-    var cylinder = GameObject.CreatePrimitive(PrimitiveType.Sphere);
-    cylinder.GetComponent<Collider>().isTrigger = false;
+    var pool = GameObject.CreatePrimitive(PrimitiveType.Sphere);
+    pool.GetComponent<Collider>().isTrigger = false;
     // Collider disabled so it does not block movement.
-    cylinder.GetComponent<Collider>().enabled = false; // dont let other enemies walk in blood
-    cylinder.transform.localScale = new Vector3(size0, 0.01f, size0);
+    pool.GetComponent<Collider>().enabled = false; // dont let other enemies walk in blood
+    pool.transform.localScale = new Vector3(size0, 0.01f, size0);
 
     Vector3 pos = this.transform.position;
     // Placed one y scale below the enemy's position.
     pos.y = this.transform.position.y - this.transform.localScale.y;
-    cylinder.transform.position = pos;
-    cylinder.GetComponent<Renderer>().material.SetColor("_Color", Color.red);
+    pool.transform.position = pos;
+    pool.GetComponent<Renderer>().material.SetColor("_Color", Color.red);
 
-    return cylinder;
+    return pool;
   }
 
 

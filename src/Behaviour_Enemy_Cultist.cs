@@ -8,12 +8,12 @@ public class Behaviour_Enemy_Cultist : Behaviour_Enemy {
 
     [SerializeField] public GameObject prefab_MagicMissile;
     public int nGlobs;
-    private GameObject[] _poison_arr;
+    private GameObject[] _missile_arr;
 
   public override void Start_EnemySpecific() {
     this.nGlobs = 5;
     // Holds only the latest volley; each attack overwrites the references.
-    this._poison_arr = new GameObject[this.nGlobs];
+    this._missile_arr = new GameObject[this.nGlobs];
     this.preferred_distance = 50f;
     this.attackDistance = 100f;
     this.attackDelay = 2.5f;
@@ -37,14 +37,14 @@ public class Behaviour_Enemy_Cultist : Behaviour_Enemy {
               // get spawn position
               Vector3 spawnVector = new Vector3(0,0,0);
 
-              this._poison_arr[i] =  Object.Instantiate(this.prefab_MagicMissile);
+              this._missile_arr[i] =  Object.Instantiate(this.prefab_MagicMissile);
               // One unit ahead, then moved a further half unit.
-              this._poison_arr[i].transform.position = this.transform.TransformPoint(Vector3.forward);
+              this._missile_arr[i].transform.position = this.transform.TransformPoint(Vector3.forward);
             
               spawnVector.z += 0.5f; 
               spawnVector = this.transform.TransformDirection(spawnVector);
-              this._poison_arr[i].transform.Translate(spawnVector);
-              this._poison_arr[i].transform.LookAt(this.player.transform.position);
+              this._missile_arr[i].transform.Translate(spawnVector);
+              this._missile_arr[i].transform.LookAt(this.player.transform.position);
             }
         }
   }

@@ -135,8 +135,8 @@ public class Behaviour_NPC : MonoBehaviour
         {
             for (float ang = minAngleScan; ang < maxAngleScan; ang++)
             {
-                Vector3 vv = Quaternion.Euler(0, ang, 0) * transform.forward;
-                Ray ray = new Ray(transform.position, vv);
+                Vector3 lookVector = Quaternion.Euler(0, ang, 0) * transform.forward;
+                Ray ray = new Ray(transform.position, lookVector);
 
                 RaycastHit info;
                 if (Physics.SphereCast(ray, 1f, out info))
@@ -165,10 +165,10 @@ public class Behaviour_NPC : MonoBehaviour
                     }
 
                     // if would like to assign same to be seen settings to other objects of same type.
-                    Behaviour_Enemy tmp = objHit.GetComponent<Behaviour_Enemy>();
-                    if (tmp != null)
+                    Behaviour_Enemy enemy = objHit.GetComponent<Behaviour_Enemy>();
+                    if (enemy != null)
                     {
-                        playerSeen = playerSeen || tmp.playerSeen;
+                        playerSeen = playerSeen || enemy.playerSeen;
                     }
 
 

@@ -62,9 +62,9 @@ public class CameraConnection : MonoBehaviour
     {
         if (GO_hit.tag != "Ignore")
         {
-            Color y = GO_hit.GetComponent<Renderer>().material.color;
-            y.a = 0.1f;
-            GO_hit.GetComponent<Renderer>().material.color = y;
+            Color color = GO_hit.GetComponent<Renderer>().material.color;
+            color.a = 0.1f;
+            GO_hit.GetComponent<Renderer>().material.color = color;
         }
     }
 
@@ -72,9 +72,9 @@ public class CameraConnection : MonoBehaviour
     {
         if (GO_hit.tag != "Ignore")
         {
-            Color y = GO_hit.GetComponent<Renderer>().material.color;
-            y.a = 1f;
-            GO_hit.GetComponent<Renderer>().material.color = y;
+            Color color = GO_hit.GetComponent<Renderer>().material.color;
+            color.a = 1f;
+            GO_hit.GetComponent<Renderer>().material.color = color;
         }
     }
 }

@@ -50,10 +50,10 @@ public class EnemyProjectile : MonoBehaviour
             return;
         }
 
-        Behaviour_Player tmp1 = other.GetComponent<Behaviour_Player>();
-        if (tmp1 != null)
+        Behaviour_Player behaviour_player = other.GetComponent<Behaviour_Player>();
+        if (behaviour_player != null)
         {
-            tmp1.Attacked(damage);
+            behaviour_player.Attacked(damage);
         }
 
         if (other.tag != "Ignore"
@@ -64,18 +64,18 @@ public class EnemyProjectile : MonoBehaviour
             && other.GetComponent<Poison>() == null
             && other.GetComponent<MagicMissile>() == null)
         {
-            StartCoroutine(ExplodeRock());
+            StartCoroutine(ExplodeProjectile());
         }
 
     }
 
 
-    private IEnumerator ExplodeRock()
+    private IEnumerator ExplodeProjectile()
     {
         _exploding = true;
-        Vector3 scale_rock = transform.localScale;
-        scale_rock *= 1.2f;
-        transform.localScale = scale_rock;
+        Vector3 scale = transform.localScale;
+        scale *= 1.2f;
+        transform.localScale = scale;
 
         yield return new WaitForSeconds(0.125f);
 

@@ -17,8 +17,8 @@ public class MagicMissile : EnemyProjectile {
 	}
 	public override void movement() {
 		float t = Time.time - startTime;
-		float y = sidewind_amp * Mathf.Cos(((t) * 2f*Mathf.PI * sidewind_freq));
-		transform.Translate(y, _vertSpeed * Time.deltaTime, speed * Time.deltaTime);
+		float sidewind = sidewind_amp * Mathf.Cos(((t) * 2f*Mathf.PI * sidewind_freq));
+		transform.Translate(sidewind, _vertSpeed * Time.deltaTime, speed * Time.deltaTime);
 		_vertSpeed = _vertSpeed + _gravity;
 		
 	}

@@ -19,13 +19,13 @@ public class myGUI : MonoBehaviour
 	{
 		
 		
-		int c = player0.transform.GetChild(1).GetComponent<Rotate>().nMouseSensAdj;
+		int sens_levels = player0.transform.GetChild(1).GetComponent<Rotate>().nMouseSensAdj;
 		int sens = 1 + player0.transform.GetChild(1).GetComponent<Rotate>().mouseSensAdj;
 		
 		
 		
 		
-		 GUI.Label(new Rect(10, 10, 640, 90), "Health: " + player0.GetComponent<Behaviour_Player>().health + ". Sensitivity: " + (sens) + "/" + (c) + ". Time: " + Mathf.Round(Time.timeSinceLevelLoad));
+		 GUI.Label(new Rect(10, 10, 640, 90), "Health: " + player0.GetComponent<Behaviour_Player>().health + ". Sensitivity: " + (sens) + "/" + (sens_levels) + ". Time: " + Mathf.Round(Time.timeSinceLevelLoad));
  
 		//show message if method to do so gets called:
 		int h = Screen.height;

@@ -128,18 +128,13 @@ public class Rotate : MonoBehaviour{
                 mouseX0 * rotate_speed0 * Time.deltaTime,
                 0);
 
-            Vector3 offset = Vector3.zero;
-            offset.x = 0;
-            offset.y = 15;
-            offset.z = -13;
+            Vector3 offset = mode_0_position;
 
             offset = player0.transform.TransformDirection(offset);
 
             this.transform.position = (player0.transform.position + offset);
 
-            offset.x = 45;
-            offset.y = 0;
-            offset.z = 0;
+            offset = mode_0_eulerAngles;
 
             this.transform.eulerAngles = (player0.transform.eulerAngles + offset);
 

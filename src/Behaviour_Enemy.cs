@@ -308,7 +308,7 @@ public class Behaviour_Enemy : MonoBehaviour{
 
     // Both colliders and the controller go off so the corpse neither blocks nor is hit.
     this.GetComponent<Collider>().enabled = false;
-    this.gameObject.transform.GetChild(1).GetComponent<Collider>().enabled = false;
+    this.transform.GetChild(1).GetComponent<Collider>().enabled = false;
     this.GetComponent<CharacterController>().enabled = false;
 
     yield return new WaitForSeconds(this.respawnTime);
@@ -321,7 +321,7 @@ public class Behaviour_Enemy : MonoBehaviour{
 
   public virtual void Resurrect(){
     this.GetComponent<Collider>().enabled = true;
-    this.gameObject.transform.GetChild(1).GetComponent<Collider>().enabled = true;
+    this.transform.GetChild(1).GetComponent<Collider>().enabled = true;
     this.GetComponent<CharacterController>().enabled = true;
     this.alive = true;
     this.playerSeen = false;

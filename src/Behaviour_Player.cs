@@ -32,7 +32,7 @@ public class Behaviour_Player : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        std_eulerAngles_model = transform.GetChild(0).transform.eulerAngles;
+        std_eulerAngles_model = transform.GetChild(0).eulerAngles;
         _characterController = GetComponent<CharacterController>();
         orig_intensity = lighting0.intensity;
 

@@ -82,15 +82,15 @@ public class EndLevel : MonoBehaviour
 
         if (toLevel == 0)
         {
-            UnityEngine.SceneManagement.SceneManager.LoadScene("Level1");
+            SceneManager.LoadScene("Level1");
         }
         else if (toLevel == 1)
         {
-            UnityEngine.SceneManagement.SceneManager.LoadScene("LevelVillageAttack");
+            SceneManager.LoadScene("LevelVillageAttack");
         }
         else if (toLevel == 2)
         {
-            UnityEngine.SceneManagement.SceneManager.LoadScene("LevelArcade");
+            SceneManager.LoadScene("LevelArcade");
         }
         else if (toLevel == 3)
         {
